@@ -36,6 +36,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
+		internal void Send(string message, object arg) { components.ForEach(c => c.Send(message, arg)); }
+
 		public static GameObject Find(string name) { return Engine.objects.Find(o => o.name == name); }
 	}
 

@@ -77,18 +77,19 @@ namespace UnityEngine
 					{
 						if (!contacts.Contains((box, other)))
 						{
-							other.gameObject.components.ForEach(c => c.Send("OnTriggerEnter2D", box));
+							other.gameObject.Send("OnTriggerEnter2D", box);
 						}
 						touching.Add((box, other));
 						continue;
 					}
 					Vector2 depth = other.Depth(box, at), before = other.Depth(box, from), side = at - (Vector2)other.transform.position;
-					bool xFace = before.y > 0f && (before.x <= 0f || depth.x < depth.y);
-					Vector2 normal = xFace ? new Vector2(Math.Sign(side.x), 0f) : new Vector2(0f, Math.Sign(side.y));
+					int axis = before.y > 0f && (before.x <= 0f || depth.x < depth.y) ? 0 : 1;
+					Vector2 normal = Vector2.zero;
+					normal[axis] = Math.Sign(side[axis]);
 					body.velocity -= 2f * Vector2.Dot(body.velocity, normal) * normal;
-					body.transform.position = at + normal * ((xFace ? depth.x : depth.y) + 0.001f);
-					other.gameObject.components.ForEach(c => c.Send("OnCollisionEnter2D", new Collision2D { gameObject = body.gameObject }));
-					body.gameObject.components.ForEach(c => c.Send("OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject }));
+					body.transform.position = at + normal * (depth[axis] + 0.001f);
+					other.gameObject.Send("OnCollisionEnter2D", new Collision2D { gameObject = body.gameObject });
+					body.gameObject.Send("OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
 				}
 			}
 			contacts = touching;
@@ -100,22 +101,23 @@ namespace UnityEngine
 			float nearest = float.MaxValue;
 			foreach (BoxCollider2D box in Boxes())
 			{
-				Vector2 c = box.transform.position, h = box.size * 0.5f;
+				Vector2 o = origin - (Vector2)box.transform.position, h = box.size * 0.5f;
 				float enter = float.MinValue, exit = float.MaxValue;
 				Vector2 normal = Vector2.zero;
 				for (int axis = 0; axis < 2; axis++)
 				{
-					float o = axis == 0 ? origin.x - c.x : origin.y - c.y, d = axis == 0 ? direction.x : direction.y, e = axis == 0 ? h.x : h.y;
+					float d = direction[axis];
 					if (d == 0f)
 					{
-						if (Math.Abs(o) >= e) exit = float.MinValue;
+						if (Math.Abs(o[axis]) >= h[axis]) exit = float.MinValue;
 						continue;
 					}
-					float t1 = (-e - o) / d, t2 = (e - o) / d;
+					float t1 = (-h[axis] - o[axis]) / d, t2 = (h[axis] - o[axis]) / d;
 					if (Math.Min(t1, t2) > enter)
 					{
 						enter = Math.Min(t1, t2);
-						normal = axis == 0 ? new Vector2(-Math.Sign(d), 0f) : new Vector2(0f, -Math.Sign(d));
+						normal = Vector2.zero;
+						normal[axis] = -Math.Sign(d);
 					}
 					exit = Math.Min(exit, Math.Max(t1, t2));
 				}
