@@ -115,7 +115,8 @@ public class JobTests
 	{
 		Game.Do("level level1");
 		Game.Do("aim -12.85 5.52");
-		Game.Do("fire");
+		Input.Release(0);
+		Game.Do("wait 5");
 		Game.Do("right");
 		AssertAtCannon();
 		ShootIntoNet();
@@ -123,6 +124,7 @@ public class JobTests
 		Assert.Equal(0, Game_Manager_Script.player1Score);
 		Assert.False(Game_Manager_Script.inNet);
 		Assert.False(Game.winning.enabled);
+		Assert.Equal(2, Game.manager.arrayOfInts[0]);
 		Game.Do("level menu");
 		Game.Do("multi level1");
 		ShootIntoNet();
@@ -139,6 +141,8 @@ public class JobTests
 		Game.Do("right");
 		Assert.False(Game.manager.player2WinningScoreText.enabled);
 		Assert.True(Game_Manager_Script.isPlayer1Turn);
+		Assert.Equal((int)Game_Manager_Script.GAME_TYPE.PVP, Game_Manager_Script.gameType);
+		Assert.True(Game.manager.player1Text.enabled);
 		AssertAtCannon();
 	}
 
@@ -148,6 +152,13 @@ public class JobTests
 		Game.Do("level level1");
 		Game.Do("wait 10");
 		Assert.Equal(new Vector2(-14.56f, -7f), (Vector2)Game.ghost.transform.position);
+		Game.Do("aim 20 2.52");
+		Input.Release(0);
+		Game.Do("wait 2");
+		Vector3 meet = GameObject.Find("InterceptObject").transform.position;
+		Assert.Equal(Game.ghost.transform.position.x, meet.x, 3);
+		Assert.Equal(2.52f, meet.y, 3);
+		Game.Do("right");
 		Game.Do("aim -14.5 -7");
 		Input.Release(0);
 		Game.Do("wait 40");
@@ -155,10 +166,24 @@ public class JobTests
 		Vector3 held = Game.ball.transform.position;
 		Game.Do("wait 20");
 		Assert.Equal(held, Game.ball.transform.position);
+		// A net that only a shot up and to the left reaches without a bounce.
+		GameObject.Find("Net").transform.position = new Vector3(-19f, 1f, 0f);
+		Game.Do("wait 30");
+		Vector2 shot = Game.ball.GetComponent<Rigidbody2D>().velocity;
+		Assert.True(shot.x < 0f && shot.y > 0f);
 		Game.Do("wait 100");
-		Assert.Equal(2, Game_Manager_Script.player1Score);
+		Assert.Equal(3, Game_Manager_Script.player1Score);
 		Assert.False(Game_Manager_Script.inNet);
 		AssertAtCannon();
+		Game.Do("level menu");
+		Game.Do("multi level1");
+		ShootIntoNet();
+		Game.Do("right");
+		Vector3 ghostAt = Game.ghost.transform.position;
+		Game.Do("aim " + ghostAt.x + " " + ghostAt.y);
+		Game.Do("fire");
+		Assert.Equal(1, Game_Manager_Script.player1Score);
+		Assert.Equal(2, Game_Manager_Script.player2Score);
 	}
 
 	[Fact]

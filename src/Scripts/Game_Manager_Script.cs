@@ -134,7 +134,8 @@ public class Game_Manager_Script : MonoBehaviour {
 
 	void resetGame()
 	{
-		Start ();
+		nextMenu ();
+		player1Text.enabled = (gameType == (int)GAME_TYPE.PVP);
 		Ball_Script.ResetBall ();
 	}
 

@@ -163,7 +163,7 @@ public class Ghost_Script : MonoBehaviour {
 				return ghostPos;
 			}
 
-			float dv = d.sqrMagnitude / Vector3.Dot(v,d);
+			float dv = Vector3.Dot(v,d) / d.sqrMagnitude;
 
 			if(dv > 1f)		// Bowling ball is moving away
 			{
@@ -189,6 +189,7 @@ public class Ghost_Script : MonoBehaviour {
 		while (x <= 1.0f)
 		{
 			ReflectRay (0, new Vector2(x,y), transform.position);
+			ReflectRay (0, new Vector2(-x,y), transform.position);
 			x += 0.001f;
 			y -= 0.001f;
 		}
@@ -197,6 +198,7 @@ public class Ghost_Script : MonoBehaviour {
 		while (x >= -1.0f)
 		{
 			ReflectRay (0, new Vector2(x,y), transform.position);
+			ReflectRay (0, new Vector2(-x,y), transform.position);
 			x -= 0.001f;
 			y += 0.001f;
 		}
@@ -241,7 +243,7 @@ public class Ghost_Script : MonoBehaviour {
 				}
 				float dot = Vector2.Dot(dir, hit.normal);
 				Vector2 newDir = (dir - 2 * dot * hit.normal);
-				ReflectRay (counter + 1, newDir, hit.point);
+				ReflectRay (counter + 1, newDir, hit.point + hit.normal * 0.01f);
 				if(counter == 0 && currentShotsToTake != -1)
 				{
 					if(numShotsToTake == -1)	// First time reaching

@@ -35,7 +35,14 @@ public class Net_Script: MonoBehaviour
 		}
 		else
 		{
-			Game_Manager_Script.player1Score++;
+			if(Game_Manager_Script.isPlayer1Turn)
+			{
+				Game_Manager_Script.player1Score++;
+			}
+			else
+			{
+				Game_Manager_Script.player2Score++;
+			}
 			Game_Manager_Script.ghostHasShot = false;
 			Ball_Script.ResetBall ();
 		}
