@@ -13,13 +13,9 @@ public class JobTests
 {
 	static JobTests()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		HttpListener listener = ScoresServer.Listen(port);
+		TcpListener listener = ScoresServer.Listen(0);
 		new Thread(() => ScoresServer.Serve(listener)) { IsBackground = true }.Start();
-		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
 	}
 
 	public JobTests()

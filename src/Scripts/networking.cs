@@ -9,8 +9,8 @@ public class networking_script : MonoBehaviour {
     public static bool logged;
     string highscoreURL = "http://www.scores.example/projects/highscores.php";
     string inputHighscoreURL = "http://www.scores.example/projects/inputHighscores.php";
-    string loginURL = "http://www.scores.example/projects/login.php";
-    string registrationURL = "http://www.scores.example/projects/registration.php";
+    string loginURL = "https://www.scores.example/projects/login.php";
+    string registrationURL = "https://www.scores.example/projects/registration.php";
 
 
     // Use this for initialization
