@@ -27,7 +27,7 @@ public class Ball_Script : MonoBehaviour {
 			transform.position = new Vector3 (-15.85f, 2.52f, 0f);
 			reset = false;
 		}
-		if(Ghost_Script.currentState == 2)
+		if(Ghost_Script.currentState == (int)Ghost_Script.GHOST_STATES.SHOOT)
 		{
 			DisableRagdoll ();
 		}
@@ -58,7 +58,7 @@ public class Ball_Script : MonoBehaviour {
 		Game_Manager_Script.ghostHasShot = false;
 		Cannon_Script.ballHasFired = false;
 		Ghost_Script.needToReset = false;
-		Ghost_Script.currentState = 0;
+		Ghost_Script.currentState = (int)Ghost_Script.GHOST_STATES.PATROL;
 		reset = true;
 		DisableRagdoll ();
 		inMotion = false;
