@@ -22,7 +22,7 @@ public class Ghost_Script : MonoBehaviour {
 
 	int currentEndWaypoint;
 
-	Vector3 temp = new Vector3(-16.85f, 2.52f, 0f);  // FOR ALL OTHER GRIDS. USE THIS
+	Vector3 ballStartPos = new Vector3(-16.85f, 2.52f, 0f);  // FOR ALL OTHER GRIDS. USE THIS
 
 	Vector2 shootingDir;
 
@@ -62,7 +62,7 @@ public class Ghost_Script : MonoBehaviour {
 		shotTimer = 0f;
 		coll = GetComponent<Collider2D>();
 		justShot = false;
-		previousBallPos = temp;
+		previousBallPos = ballStartPos;
 		InterceptObject.transform.position = previousBallPos;
 		needToReset = false;
 	}
@@ -152,8 +152,8 @@ public class Ghost_Script : MonoBehaviour {
 		hit = Physics2D.Raycast(ballPos, ballDir.normalized);
 		if(hit.collider != null)
 		{
-			Vector3 collisionPointFriction = hit.point;
-			Vector3 d = collisionPointFriction - ballPos;
+			Vector3 collisionPoint = hit.point;
+			Vector3 d = collisionPoint - ballPos;
 			Vector3 v = ghostPos - ballPos;
 
 			float vp = Vector3.Dot(v,d);
@@ -174,7 +174,7 @@ public class Ghost_Script : MonoBehaviour {
 				dv = 0f;
 			}
 
-			Vector3 result = ballPos * (1f - dv) + collisionPointFriction * dv;
+			Vector3 result = ballPos * (1f - dv) + collisionPoint * dv;
 
 			return result;
 		}
