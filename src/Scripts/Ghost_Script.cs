@@ -163,7 +163,7 @@ public class Ghost_Script : MonoBehaviour {
 				return ghostPos;
 			}
 
-			float dv = Vector3.Dot(v,d) / d.sqrMagnitude;
+			float dv = vp / d.sqrMagnitude;
 
 			if(dv > 1f)		// Bowling ball is moving away
 			{
@@ -174,9 +174,7 @@ public class Ghost_Script : MonoBehaviour {
 				dv = 0f;
 			}
 
-			Vector3 result = ballPos * (1f - dv) + collisionPoint * dv;
-
-			return result;
+			return ballPos * (1f - dv) + collisionPoint * dv;
 		}
 
 		return ghostPos;
