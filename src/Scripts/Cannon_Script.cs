@@ -27,7 +27,7 @@ public class Cannon_Script : MonoBehaviour {
 		GetInput();
 		if (leftMousePressed)
 		{
-			forwardVec = (Vector2)(Input.mousePosition - Camera.main.WorldToScreenPoint (transform.position));
+			forwardVec = Input.mousePosition - Camera.main.WorldToScreenPoint (transform.position);
 			forwardVec = forwardVec.normalized;
 			float dot = Vector2.Dot (forwardVec, Vector2.right);
 			float angle = Mathf.Acos(dot) * RadToDeg;
