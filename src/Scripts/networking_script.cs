@@ -110,7 +110,7 @@ public class networking_script : MonoBehaviour {
 
     public void runUserRegistratoin()
     {
-        StartCoroutine(userRegisration());
+        StartCoroutine(userRegistration());
     }
 
     IEnumerator userLogin()
@@ -144,7 +144,7 @@ public class networking_script : MonoBehaviour {
         }
     }
 
-    IEnumerator userRegisration()
+    IEnumerator userRegistration()
     {
         WWWForm form = new WWWForm();
 
